@@ -16,6 +16,13 @@ public class LankuangAni : MonoBehaviour
         ball.transform.SetParent(transform, false);
     }
 
+    //篮筐动画结束的动画事件
+    public void LanKuangAniEnd()
+    {
+        LoadingMap.Instance.OnLanKuangAniCallback();
+        Destroy(gameObject);
+    }
+
     // Update is called once per frame
     void Update()
     {

@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using FrameWork;
-using LitJson;
 
 
 public class PlazaScene : MonoBehaviour {

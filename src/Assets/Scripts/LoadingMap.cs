@@ -29,6 +29,7 @@ public class LoadingMap : MonoBehaviour {
     {
         lanKuang.SetActive(true);
         GameManager.Instance.isGoal = true;
+        GameManager.Instance.GoalBall();
     }
     void OnBombBrust(Vector2 bombPos,Vector2 bombSize)
     {

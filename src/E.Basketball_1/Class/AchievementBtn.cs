@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using FrameWork;
-using LitJson;
 
 public class AchievementBtn : MonoBehaviour {
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using LitJson;
 using FrameWork;
 
 public class GameSDK : Singleton<GameSDK>

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using FrameWork;
-using LitJson;
 
 public class Tools : SingletonMonoBehaviour<Tools>
 {

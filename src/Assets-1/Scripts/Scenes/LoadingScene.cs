@@ -24,6 +24,7 @@ public class LoadingScene : MonoBehaviour
 
     private void Awake()
     {
+        Singleton<MusicMgr>.Instance.Init();
         if (GameObject.Find(sdkName) == null)
         {
             GameObject go = new GameObject(sdkName);

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using FrameWork;
-using LitJson;
 using SimpleJSON;
 using UnityEngine;
 using UnityEngine.Networking;

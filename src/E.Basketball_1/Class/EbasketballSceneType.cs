@@ -1,0 +1,7 @@
+//广场加载的场景序号，0加载 1广场 2关卡游戏
+public enum EbasketballSceneType
+{
+    Level = 3,
+    Game = 4,
+    Help = 5,
+}
