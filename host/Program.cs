@@ -140,6 +140,12 @@ static class Program
         Image image = go.GetComponent<Image>();
         if (image != null && image.sprite != null)
             line.Append(" [" + (image.sprite.name.Length > 0 ? image.sprite.name : "image " + image.sprite.rect.width + "x" + image.sprite.rect.height) + "]");
+        if (go.GetComponent<Collider>() != null || go.GetComponent<Rigidbody>() != null)
+        {
+            Vector3 p = go.transform.localPosition;
+            Vector2 size = ((RectTransform)go.transform).sizeDelta;
+            line.Append(FormattableString.Invariant($" @{p.x:0.#},{p.y:0.#} {size.x:0.#}x{size.y:0.#}"));
+        }
         foreach (AudioSource audio in go.GetComponents<AudioSource>())
             if (audio.clip != null) line.Append(" (" + (audio.isPlaying ? "playing " : "stopped ") + audio.clip.name + ")");
         Console.WriteLine(line);

@@ -183,11 +183,16 @@ static class Scenes
             btn.unPlayBtn = Btn("UnPlayBtn", go);
             btn.playBtn = Btn("PlayBtn", go);
             Fill(btn);
+            foreach (GameObject star in btn.starObs) star.SetActive(false);
         });
         scene.hintBoxPanel = Obj("HintBoxPanel", canvas);
         scene.getItemBoxPrefab = Prefab("GetItemBox", go => Fill(Script<GetItemBox>(go)));
         scene.hintBoxPrefab = HintBoxPrefab();
-        scene.boxPrefab = Prefab("MapBox", go => Fill(Script<MapSelectedBox>(go)));
+        scene.boxPrefab = Prefab("MapBox", go =>
+        {
+            MapSelectedBox box = Fill(Script<MapSelectedBox>(go));
+            foreach (GameObject star in box.starArray) star.SetActive(false);
+        });
         Fill(scene);
     }
 

@@ -30,6 +30,24 @@ public sealed class Server : IDisposable
         return client.PostAsync("http://" + Address + "/v1/games/" + path, form).Result.Content.ReadAsStringAsync().Result;
     }
 
+    /// <summary>A stored field of the user, as the game saved it (null where none).</summary>
+    public string Field(string user, string name)
+    {
+        using var doc = System.Text.Json.JsonDocument.Parse(Post("getjfsn", user, name));
+        if (!doc.RootElement.GetProperty("data").TryGetProperty(name, out System.Text.Json.JsonElement value)) return null;
+        return value.ValueKind == System.Text.Json.JsonValueKind.String ? value.GetString() : value.GetRawText();
+    }
+
+    /// <summary>A player who has played before (past the guide), with the given fields changed.</summary>
+    public string Known(string changes = "")
+    {
+        string user = Play.NewUser();
+        Post("setjfsn", user, "{\"isNewPlayer\":0,\"diamond\":0,\"tiaoZhanQuanCnt\":0,\"chouJiangCnt\":0,\"eraser\":0,\"bomb\":0,\"timer\":0," +
+            "\"ballID\":0,\"starID\":100,\"groundID\":200,\"bombCnt\":0,\"adTimeCnt\":0,\"cMaxScore\":0,\"signUpDay\":0,\"signUpYear\":2019,\"signUpDayOfYear\":0}");
+        if (changes.Length > 0) Post("setjfsn", user, "{" + changes + "}");
+        return user;
+    }
+
     public void Dispose() => app.StopAsync().GetAwaiter().GetResult();
 }
 
@@ -62,7 +80,22 @@ public static class Play
         return output;
     }
 
+    /// <summary>Waits out the loading screen, sign-in and the first load from the server.</summary>
+    public const string Start = "wait 6\n";
+
     public static string NewUser() => "t" + Guid.NewGuid().ToString("N").Substring(0, 10);
+
+    /// <summary>The hint texts that the dumps showed, in order (dump HintBox(Clone) shows the newest).</summary>
+    public static List<string> Hints(string output) =>
+        System.Text.RegularExpressions.Regex.Matches(output, "Content \"(.*)\"").Select(m => m.Groups[1].Value).ToList();
+
+    /// <summary>The text printed from the first command that starts with from, up to the next command that starts with to.</summary>
+    public static string Between(string output, string from, string to)
+    {
+        int start = output.IndexOf("> " + from, StringComparison.Ordinal);
+        int end = output.IndexOf("> " + to, start + 2, StringComparison.Ordinal);
+        return output.Substring(start, (end < 0 ? output.Length : end) - start);
+    }
 
     /// <summary>The text printed from the last command that starts with the given one.</summary>
     public static string After(string output, string command) => output.Substring(output.LastIndexOf("> " + command, StringComparison.Ordinal));

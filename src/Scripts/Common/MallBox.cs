@@ -30,7 +30,7 @@ public class MallBox : BaseUI
         EventListen.GetEventListen(shader.gameObject).onClick += ButtonClick;
         EventListen.GetEventListen(exitBtn).onClick += ButtonClick;
         EventListen.GetEventListen(getAwardBtn).onClick += ButtonClick;
-        RefreshItemsContent(0);
+        RefreshItemsContent(curSelectedBtnIdx);
     }
 
     void RefreshItemsContent(int idx)
@@ -65,6 +65,7 @@ public class MallBox : BaseUI
         {
             idx = 1;
         }
+        curSelectedBtnIdx = idx;
         RefreshBtnsStatus(idx);
         RefreshItemsContent(idx);
     }
