@@ -29,6 +29,7 @@ public class ObstacleBox : MonoBehaviour
     {
         width = info1.W;
         height = info1.H;
+        this.isHorizontal = isHorizontal;
 
         if (isHorizontal)
         {

@@ -1,11 +1,8 @@
 using Xunit;
 
-[Collection("server")]
 public class GuideTests
 {
-    readonly Server server;
-
-    public GuideTests(Server server) => this.server = server;
+    readonly Server server = Server.Shared;
 
     const string AimAndLaunch = "click stepNodes[0]\ntouch 168 126\nuntouch\nwait 0.7\nsend NewGuideScene OnLaunchBtnDown\nclick LaunchBtn\n";
     const string Finish = "hit GuideBall(Clone) LanKuang\nclick stepNodes[3]\nclick stepNodes[4]\nclick stepNodes[5]\nclick stepNodes[6]\n" +

@@ -10,11 +10,14 @@ using Xunit;
 
 [assembly: CollectionBehavior(MaxParallelThreads = 4)]
 
-public sealed class Server : IDisposable
+/// <summary>The server stand-in, started once in this process for every test.</summary>
+public sealed class Server
 {
     readonly WebApplication app;
 
-    public Server()
+    public static Server Shared { get; } = new Server();
+
+    Server()
     {
         app = GameServerApp.Build(new[] { "--urls", "http://127.0.0.1:0" });
         app.StartAsync().GetAwaiter().GetResult();
@@ -48,11 +51,7 @@ public sealed class Server : IDisposable
         return user;
     }
 
-    public void Dispose() => app.StopAsync().GetAwaiter().GetResult();
 }
-
-[CollectionDefinition("server")]
-public class ServerCollection : ICollectionFixture<Server> { }
 
 public static class Play
 {

@@ -1,12 +1,9 @@
 using System;
 using Xunit;
 
-[Collection("server")]
 public class PlazaTests
 {
-    readonly Server server;
-
-    public PlazaTests(Server server) => this.server = server;
+    readonly Server server = Server.Shared;
 
     [Fact]
     public void ThePlazaShowsThePlayerAndTheAnnouncementOnlyOnTheFirstVisit()

@@ -1,11 +1,8 @@
 using Xunit;
 
-[Collection("server")]
 public class StartTests
 {
-    readonly Server server;
-
-    public StartTests(Server server) => this.server = server;
+    readonly Server server = Server.Shared;
 
     [Fact]
     public void NewAccountGoesToTheGuideAndAKnownOneToThePlazaWithItsMusic()
