@@ -78,4 +78,17 @@ public class LevelTests
         Assert.Equal("1", server.Field(user, "chouJiangCnt"));
         Assert.Equal("1", server.Field(user, "gameShareCnt"));
     }
+
+    [Fact]
+    public void AMovingHoopMovesUntilTheBallGoesIn()
+    {
+        string user = server.Known("\"starArray\":{\"0\":3,\"1\":3,\"2\":-1}");
+        string output = Play.Run(server, user, Play.Start + ToSelect + "click UnPlayBtn\nclick ExitBtn\nwait 0.3\ndump LanKuang(Clone)\nwait 0.5\ndump LanKuang(Clone)\n" +
+            "send GameController OnLaunchBtn\nhit Ball(Clone) LanKuang\ndump LanKuang(Clone)\nwait 0.5\ndump LanKuang(Clone)\n");
+
+        var positions = System.Text.RegularExpressions.Regex.Matches(output, "LanKuang\\(Clone\\) \\[lanKuangSprs\\[0\\]\\] (@\\S+)");
+        Assert.Equal(4, positions.Count);
+        Assert.NotEqual(positions[0].Groups[1].Value, positions[1].Groups[1].Value);
+        Assert.Equal(positions[2].Groups[1].Value, positions[3].Groups[1].Value);
+    }
 }

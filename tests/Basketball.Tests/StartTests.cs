@@ -14,6 +14,8 @@ public class StartTests
         string afterLoad = Play.After(first, "wait 6");
         Assert.Contains("NewGuideScene", afterLoad);
         Assert.Contains("\"isNewPlayer\":1", server.Post("getjfsn", user, "isNewPlayer,diamond"));
+        Assert.Equal("{\"0\":0,\"1\":100,\"2\":200}", server.Field(user, "achievementList"));
+        Assert.Equal("{\"0\":-1}", server.Field(user, "starArray"));
 
         server.Post("setjfsn", user, "{\"isNewPlayer\":0}");
         string second = Play.Run(server, user, "wait 6\ndump\n");
