@@ -112,8 +112,6 @@ static class Program
     {
         foreach (IPointerClickHandler handler in go.GetComponents<IPointerClickHandler>())
             handler.OnPointerClick(new PointerEventData(EventSystem.current));
-        Button button = go.GetComponent<Button>();
-        if (button != null && button.enabled) button.onClick.Invoke();
     }
 
     static void Hit(GameObject go, string tag)

@@ -154,17 +154,15 @@ namespace UnityEngine
 
         internal static void CallMessage(MonoBehaviour mb, string name, object value)
         {
-            MethodInfo m = value == null ? Find(mb.GetType(), name, 0) : null;
-            if (m == null)
+            MethodInfo withValue = Find(mb.GetType(), name, 1);
+            MethodInfo without = Find(mb.GetType(), name, 0);
+            if (withValue != null && (value != null || without == null))
             {
-                m = Find(mb.GetType(), name, 1);
-                if (m == null) return;
-                Type p = m.GetParameters()[0].ParameterType;
+                Type p = withValue.GetParameters()[0].ParameterType;
                 if (value != null && !p.IsInstanceOfType(value)) value = Convert.ChangeType(value, p);
-                Invoke(m, mb, new[] { value });
-                return;
+                Invoke(withValue, mb, new[] { value });
             }
-            Invoke(m, mb, null);
+            else if (without != null) Invoke(without, mb, null);
         }
 
         // ---- messages from the Android side, delivered on the next frame ----------------------------------
@@ -401,7 +399,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                    if (f.GetCustomAttribute<NonSerializedAttribute>() != null || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     bool engineField = t.Assembly == engineAssembly;
                     if (!engineField && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     if (!Serializable(f.FieldType)) continue;

@@ -44,9 +44,14 @@ namespace UnityEngine.UI
         public string text = "";
     }
 
-    public class Button : Behaviour
+    public class Button : Behaviour, UnityEngine.EventSystems.IPointerClickHandler
     {
         public UnityEngine.Events.UnityEvent onClick = new UnityEngine.Events.UnityEvent();
+
+        public void OnPointerClick(UnityEngine.EventSystems.PointerEventData eventData)
+        {
+            if (enabled) onClick.Invoke();
+        }
     }
 }
 

@@ -4,7 +4,7 @@ public class ItemTests
 {
     readonly Server server = Server.Shared;
 
-    const string ToLevel2 = "click Shader\nsend PlazaScene OnStartGameBtnCallback\nwait 0.1\nclick UnPlayBtn\nclick ExitBtn\nwait 0.3\n";
+    const string ToLevel2 = Play.ToLevelSelect + "click UnPlayBtn\nclick ExitBtn\nwait 0.3\n";
 
     [Fact]
     public void HoldingAnObstacleHalfASecondErasesItWhileAnEraserLasts()

@@ -5,7 +5,6 @@ public class LevelTests
 {
     readonly Server server = Server.Shared;
 
-    const string ToSelect = "click Shader\nsend PlazaScene OnStartGameBtnCallback\nwait 0.1\n";
     const string Goal = "send GameController OnLaunchBtn\nsend LaunchAni LaunchAniEnd\nmove Ball(Clone) 420 60\nhit Ball(Clone) LanKuang\nsend LankuangAni(Clone) LanKuangAniEnd\n";
     const string Miss = "send GameController OnLaunchBtn\nhit Ball(Clone) Buttom\nhit Ball(Clone) Buttom\nhit Ball(Clone) Buttom\nhit Ball(Clone) Buttom\n";
 
@@ -13,7 +12,7 @@ public class LevelTests
     public void TheLevelSelectShowsStarsLocksAndTierBoxesThatOpenAndUnlock()
     {
         string user = server.Known("\"starArray\":{\"0\":3,\"1\":3,\"2\":3,\"3\":3,\"4\":3}");
-        string output = Play.Run(server, user, Play.Start + ToSelect + "dump MapBtn(Clone)#0\ndump MapBtn(Clone)#5\ndump MapBox(Clone)#0\n" +
+        string output = Play.Run(server, user, Play.Start + Play.ToLevelSelect + "dump MapBtn(Clone)#0\ndump MapBtn(Clone)#5\ndump MapBox(Clone)#0\n" +
             "send MapBox(Clone)#0 OnOpenBox\nwait 1.5\ndump HintBox(Clone)\nclick ExitBtn\nsend MapBox(Clone)#1 OnUnlockBtn\nwait 0.1\ndump MapBtn(Clone)#5\n");
 
         Assert.Contains("starObs[2]", Play.Between(output, "dump MapBtn(Clone)#0", "dump MapBtn(Clone)#5"));
@@ -32,7 +31,7 @@ public class LevelTests
     public void TheItemBoxAdGivesItemsThenEntersTheLevel()
     {
         string user = server.Known();
-        string output = Play.Run(server, user, Play.Start + ToSelect + "click UnPlayBtn\nclick GetBtn\nwait 0.2\ndump HintBoxPanel\nclick SureBtn\nwait 0.2\ndump GameScene\n");
+        string output = Play.Run(server, user, Play.Start + Play.ToLevelSelect + "click UnPlayBtn\nclick GetBtn\nwait 0.2\ndump HintBoxPanel\nclick SureBtn\nwait 0.2\ndump GameScene\n");
 
         Assert.Equal(new[] { "恭喜获得:橡皮檫X1,炸弹X1,暂停道具X1" }, Play.Hints(output));
         Assert.DoesNotContain("GetItemBox(Clone)", Play.After(output, "dump HintBoxPanel"));
@@ -45,7 +44,7 @@ public class LevelTests
     {
         string user = server.Known();
         string data = Path.Combine(Path.GetTempPath(), "basketball-" + user);
-        string output = Play.Run(server, user, Play.Start + ToSelect + "click UnPlayBtn\nclick ExitBtn\nwait 2.2\n" +
+        string output = Play.Run(server, user, Play.Start + Play.ToLevelSelect + "click UnPlayBtn\nclick ExitBtn\nwait 2.2\n" +
             "send GameController OnLaunchBtn\nhit Ball(Clone) Obstacle\nhit Ball(Clone) Obstacle\ndump GameScene\nmove Ball(Clone) 420 60\nhit Ball(Clone) LanKuang\n" +
             "send LankuangAni(Clone) LanKuangAniEnd\nwait 1.5\ndump GameSettlementBox(Clone)\nsend GameSettlementBox(Clone) OnNextLevelBtn\nwait 0.2\ndump levelIdNumbers[1]\n" +
             Miss + Miss + Miss + "wait 0.2\ndump HintBoxHolder\nclick PlayAgainBtn\nwait 0.1\ndump HintBoxHolder\n" + Miss + Miss + Miss + "click ExitBtn\nwait 0.2\ndump\n", data);
@@ -69,7 +68,7 @@ public class LevelTests
     {
         string user = server.Known();
         string data = Path.Combine(Path.GetTempPath(), "basketball-" + user);
-        string output = Play.Run(server, user, Play.Start + ToSelect + "click UnPlayBtn\nclick ExitBtn\nwait 0.3\n" + Goal +
+        string output = Play.Run(server, user, Play.Start + Play.ToLevelSelect + "click UnPlayBtn\nclick ExitBtn\nwait 0.3\n" + Goal +
             "send GameSettlementBox(Clone) OnShareBtn\nwait 0.3\ndump HintBox(Clone)\n", data);
 
         Assert.Contains("[android] wxShareWithPic", output);
@@ -83,7 +82,7 @@ public class LevelTests
     public void AMovingHoopMovesUntilTheBallGoesIn()
     {
         string user = server.Known("\"starArray\":{\"0\":3,\"1\":3,\"2\":-1}");
-        string output = Play.Run(server, user, Play.Start + ToSelect + "click UnPlayBtn\nclick ExitBtn\nwait 0.3\ndump LanKuang(Clone)\nwait 0.5\ndump LanKuang(Clone)\n" +
+        string output = Play.Run(server, user, Play.Start + Play.ToLevelSelect + "click UnPlayBtn\nclick ExitBtn\nwait 0.3\ndump LanKuang(Clone)\nwait 0.5\ndump LanKuang(Clone)\n" +
             "send GameController OnLaunchBtn\nhit Ball(Clone) LanKuang\ndump LanKuang(Clone)\nwait 0.5\ndump LanKuang(Clone)\n");
 
         var positions = System.Text.RegularExpressions.Regex.Matches(output, "LanKuang\\(Clone\\) \\[lanKuangSprs\\[0\\]\\] (@\\S+)");

@@ -82,6 +82,9 @@ public static class Play
     /// <summary>Waits out the loading screen, sign-in and the first load from the server.</summary>
     public const string Start = "wait 6\n";
 
+    /// <summary>Closes the announcement and goes from the plaza to the level select.</summary>
+    public const string ToLevelSelect = "click Shader\nsend PlazaScene OnStartGameBtnCallback\nwait 0.1\n";
+
     public static string NewUser() => "t" + Guid.NewGuid().ToString("N").Substring(0, 10);
 
     /// <summary>The hint texts that the dumps showed, in order (dump HintBox(Clone) shows the newest).</summary>
