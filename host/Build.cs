@@ -61,10 +61,8 @@ static class Build
     public static GameObject Prefab(string name, Action<GameObject> setup)
     {
         var go = new GameObject(name);
-        EngineHost.MakePrefab(go);
         setup(go);
-        EngineHost.MakePrefab(go);
-        return go;
+        return EngineHost.MakePrefab(go);
     }
 
     public static T Script<T>(GameObject go) where T : MonoBehaviour => go.AddComponent<T>();
