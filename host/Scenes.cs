@@ -85,12 +85,8 @@ static class Scenes
         GameObject ballHolder = Obj("BallHolder", canvas);
         GameObject obstacleHolder = Obj("ObstacleHolder", canvas);
         GameObject hintBoxHolder = Obj("HintBoxHolder", canvas);
-        GameObject pan = Img("OperatorPan", canvas, -500, -250);
-        var follow = Script<OperatorFollow>(pan);
-        follow.UGUICanvase = (RectTransform)canvas.transform;
-        Fill(follow);
-        var strength = Script<StrengthBar>(Obj("StrengthBar", canvas, -600, 0));
-        Fill(strength);
+        GameObject pan = Pan("OperatorPan", canvas);
+        StrengthBar strength = Strength(canvas);
 
         controller.ballPrefab = BallPrefab();
         controller.bombPrefab = Prefab("Bomb", go =>
@@ -159,6 +155,18 @@ static class Scenes
         Obj("Buttom", canvas, 0, -375, "Buttom").AddComponent<BoxCollider>();
     }
 
+    /// <summary>The aiming pan: an OperatorFollow at the bottom left, screen point (167, 125).</summary>
+    static GameObject Pan(string name, GameObject canvas)
+    {
+        GameObject pan = Img(name, canvas, -500, -250);
+        var follow = Script<OperatorFollow>(pan);
+        follow.UGUICanvase = (RectTransform)canvas.transform;
+        Fill(follow);
+        return pan;
+    }
+
+    static StrengthBar Strength(GameObject canvas) => Fill(Script<StrengthBar>(Obj("StrengthBar", canvas, -600, 0)));
+
     static void AddBody(GameObject go, bool trigger)
     {
         go.AddComponent<Image>();
@@ -207,9 +215,8 @@ static class Scenes
             AddBody(b, false);
             Script<LaunchChallengeBall>(b);
         });
-        var strength = Script<StrengthBar>(Obj("StrengthBar", canvas, -600, 0));
+        StrengthBar strength = Strength(canvas);
         strength.isChallengeMode = true;
-        Fill(strength);
         scene.strengthBar = strength.gameObject;
         scene.breatheAni = Anim("BreatheAni", go, true);
         scene.breatheAni.transform.localPosition = new Vector3(300, -150, 0);
@@ -231,14 +238,8 @@ static class Scenes
     {
         GameObject canvas = Canvas();
         var scene = Script<NewGuideScene>(Obj("NewGuideScene", canvas));
-        GameObject pan = Img("OperationPan", canvas, -500, -250);
-        var follow = Script<OperatorFollow>(pan);
-        follow.UGUICanvase = (RectTransform)canvas.transform;
-        Fill(follow);
-        scene.operationPan = pan;
-        var strength = Script<StrengthBar>(Obj("StrengthBar", canvas, -600, 0));
-        Fill(strength);
-        scene.strengthBar = strength.gameObject;
+        scene.operationPan = Pan("OperationPan", canvas);
+        scene.strengthBar = Strength(canvas).gameObject;
         scene.launchBtn = Btn("LaunchBtn", canvas);
         scene.launchBtn.GetComponent<Button>().onClick.AddListener(scene.OnLaunchBtn);
         scene.ballPrefab = Prefab("GuideBall", b =>

@@ -68,14 +68,7 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
 
-        public GameObject(string name)
-        {
-            this.name = name;
-            transform = new RectTransform();
-            transform.Attach(this);
-            components.Add(transform);
-            Engine.Register(this);
-        }
+        public GameObject(string name) : this(name, true) { }
 
         internal GameObject(string name, bool register)
         {
