@@ -55,7 +55,7 @@ public sealed class Server
 
 public static class Play
 {
-    /// <summary>Starts the host as a player, types the commands, and returns what it printed.</summary>
+    /// <summary>Starts the host as a player, types the commands, waits a second, and returns what it printed.</summary>
     public static string Run(Server server, string user, string commands, string dataDir = null)
     {
         dataDir ??= Path.Combine(Path.GetTempPath(), "basketball-" + user);
@@ -72,7 +72,8 @@ public static class Play
         using Process host = Process.Start(info);
         host.ErrorDataReceived += (s, e) => { };
         host.BeginErrorReadLine();
-        host.StandardInput.Write(commands.Replace("\r", ""));
+        // the player keeps the game open a moment, so that the last saves reach the server
+        host.StandardInput.Write(commands.Replace("\r", "") + "wait 1\n");
         host.StandardInput.Close();
         string output = host.StandardOutput.ReadToEnd();
         host.WaitForExit();
