@@ -145,9 +145,11 @@ public class PersonInfoManager : Singleton<PersonInfoManager>
         {
             achievementList.achievementList.Add(item.achievementId);
         }
-        SingletonMonoBehaviour<DataManager>.Instance.SaveAchievementList();
-        //拥有更多篮球或球星，可能达成其他成就
-        Singleton<AchievementManager>.Instance.UnlockEarnedAchievements();
+        //拥有更多篮球或球星，可能达成其他成就；没有新成就时在这里保存
+        if (!Singleton<AchievementManager>.Instance.UnlockEarnedAchievements())
+        {
+            SingletonMonoBehaviour<DataManager>.Instance.SaveAchievementList();
+        }
     }
 
     public void ChangeUseBallId(int id)
