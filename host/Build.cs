@@ -15,7 +15,7 @@ static class Build
     {
         ["dayBtns"] = 7, ["stepNodes"] = 10, ["threePanels"] = 3, ["starImages"] = 3, ["starObs"] = 3, ["starArray"] = 15,
         ["itemsBtn"] = 6, ["itemBtnsSprOn"] = 6, ["itemBtnsSprOff"] = 6, ["selectedBtns"] = 3, ["unselectedBtns"] = 3,
-        ["menuBtns"] = 3, ["btnsOn"] = 2, ["btnsOff"] = 2, ["contentPanels"] = 2, ["needHideObs"] = 1,
+        ["menuBtns"] = 3, ["btnsOn"] = 2, ["btnsOff"] = 2, ["needHideObs"] = 1,
         ["itemChaImages"] = 3, ["visibleChangeBtns"] = 4, ["starImageList"] = 3, ["levelIdxNumbers"] = 2,
     };
 

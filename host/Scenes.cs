@@ -42,8 +42,8 @@ static class Scenes
             for (int i = 0; i < 7; i++)
             {
                 days[i] = Img("dayBtns[" + i + "]", go);
-                Img("Check", days[i]);
-                Img("Star", days[i]);
+                Img("Check", days[i]).SetActive(false);
+                Img("Star", days[i]).SetActive(false);
             }
             Set(box, "dayBtns", days);
             Fill(box);
@@ -57,7 +57,14 @@ static class Scenes
             Set(box, "achievementBtnPrefab", Prefab("AchievementBtn", b => Fill(Script<AchievementBtn>(b))));
             Fill(box);
         });
-        plaza.announceBoxPrefab = Prefab("AnnouncementBox", go => Fill(Script<AnnouncementBox>(go)));
+        plaza.announceBoxPrefab = Prefab("AnnouncementBox", go =>
+        {
+            var box = Script<AnnouncementBox>(go);
+            box.contentPanels = new[] { Img("contentPanels[0]", go), Img("contentPanels[1]", go) };
+            box.takeBtn = Img("TakeBtn", box.contentPanels[1]);
+            box.haveTakeLabel = Img("HaveTakeLabel", box.contentPanels[1]);
+            Fill(box);
+        });
         Fill(plaza);
     }
 

@@ -47,7 +47,7 @@ public class LevelTests
         string output = Play.Run(server, user, Play.Start + Play.ToLevelSelect + "click UnPlayBtn\nclick ExitBtn\nwait 2.2\n" +
             "send GameController OnLaunchBtn\nhit Ball(Clone) Obstacle\nhit Ball(Clone) Obstacle\ndump GameScene\nmove Ball(Clone) 420 60\nhit Ball(Clone) LanKuang\n" +
             "send LankuangAni(Clone) LanKuangAniEnd\nwait 1.5\ndump GameSettlementBox(Clone)\nsend GameSettlementBox(Clone) OnNextLevelBtn\nwait 0.2\ndump levelIdNumbers[1]\n" +
-            Miss + Miss + Miss + "wait 0.2\ndump HintBoxHolder\nclick PlayAgainBtn\nwait 0.1\ndump HintBoxHolder\n" + Miss + Miss + Miss + "click ExitBtn\nwait 0.2\ndump\n", data);
+            Miss + Miss + Miss + "wait 0.2\nsend LossBox(Clone) OnNextLevelBtn\nwait 0.1\ndump HintBoxPanel\ndump HintBoxHolder\nclick PlayAgainBtn\nwait 0.1\ndump HintBoxHolder\n" + Miss + Miss + Miss + "click ExitBtn\nwait 0.2\ndump\n", data);
 
         string flying = Play.Between(output, "dump GameScene", "move");
         Assert.Contains("timerNumbers[0] [numberSprs[2]]", flying);
@@ -57,6 +57,7 @@ public class LevelTests
         Assert.Contains("totalScoreImages[0] [totalScoreNumberSprs[3]]\n  totalScoreImages[1] [totalScoreNumberSprs[0]]", result);
         Assert.Contains("starImages[2]", result);
         Assert.Contains("levelIdNumbers[1] [number3Sprs[2]]", Play.Between(output, "dump levelIdNumbers[1]", "send"));
+        Assert.Contains("Content \"请提高通关评价，解锁关卡\"", Play.Between(output, "dump HintBoxPanel", "dump HintBoxHolder"));
         Assert.Contains("LossBox(Clone)", Play.Between(output, "dump HintBoxHolder", "click"));
         Assert.DoesNotContain("LossBox(Clone)", Play.Between(Play.After(output, "dump HintBoxHolder"), "dump HintBoxHolder", "send"));
         Assert.Contains("MapSelectScene", Play.After(output, "dump\n"));

@@ -17,6 +17,7 @@ public class PlazaTests
         Assert.Contains("ticketImages[0] [numberSprs[3]]", first);
         Assert.Contains("Protrait [image 46x46]", first);
         Assert.Contains("AnnouncementBox(Clone)", first);
+        Assert.DoesNotContain("TakeBtn", first);
         string again = Play.After(output, "dump");
         Assert.Contains("PlazaScene", again);
         Assert.DoesNotContain("AnnouncementBox(Clone)", again);
@@ -55,7 +56,7 @@ public class PlazaTests
     public void TheSeventhDayDoubledByAnAdGivesThreeHundredAndStartsTheWeekAgain()
     {
         string user = server.Known("\"signUpDay\":6");
-        string output = Play.Run(server, user, Play.Start + "click Shader\nsend PlazaScene OnSignUpBtn\nwait 0.1\nclick AwardBtn\nwait 0.5\ndump HintBoxPanel\n");
+        string output = Play.Run(server, user, Play.Start + "click Shader\nsend PlazaScene OnSignUpBtn\nwait 0.1\nclick ExitBtn\nsend PlazaScene OnSignUpBtn\nwait 0.1\nclick AwardBtn\nwait 0.5\ndump HintBoxPanel\n");
 
         Assert.Contains("Content \"签到成功，恭喜获得钻石 300\"", output);
         Assert.Equal("300", server.Field(user, "diamond"));

@@ -53,10 +53,10 @@ public class LossBox : BaseUI
         if (Singleton<PersonInfoManager>.Instance.gameInfo.levelStarList.Count <= Singleton<PlazaManager>.Instance.curMapIdx + 1)
         {
             int totalStar = 0;
-            for (int i = 1; i <= 5; i++)
+            for (int i = 1; i <= 5 && Singleton<PlazaManager>.Instance.curMapIdx / 5 * 5 + i - 1 < Singleton<PersonInfoManager>.Instance.gameInfo.levelStarList.Count; i++)
             {
-                if (Singleton<PersonInfoManager>.Instance.gameInfo.levelStarList[Singleton<PlazaManager>.Instance.curMapIdx + i - 5] > 0)
-                    totalStar += Singleton<PersonInfoManager>.Instance.gameInfo.levelStarList[Singleton<PlazaManager>.Instance.curMapIdx + i - 5];
+                if (Singleton<PersonInfoManager>.Instance.gameInfo.levelStarList[Singleton<PlazaManager>.Instance.curMapIdx / 5 * 5 + i - 1] > 0)
+                    totalStar += Singleton<PersonInfoManager>.Instance.gameInfo.levelStarList[Singleton<PlazaManager>.Instance.curMapIdx / 5 * 5 + i - 1];
             }
             if (totalStar >= 10)
             {

@@ -109,6 +109,7 @@ public class SignUpBox : BaseUI
 
     protected override void OnDisable()
     {
+        Singleton<ADManager>.Instance.signUpDoubleAward -= SignUpDoubleAward;
         base.OnDisable();
     }
     
