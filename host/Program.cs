@@ -103,6 +103,7 @@ static class Program
         int k = -1;
         int hash = name.LastIndexOf('#');
         if (hash > 0 && int.TryParse(name.Substring(hash + 1), out k)) name = name.Substring(0, hash);
+        else k = -1;
         GameObject[] found = EngineHost.SceneObjects.Where(go => go.name == name && go.activeInHierarchy).ToArray();
         if (found.Length == 0 || k >= found.Length) throw new Exception("no active object " + name + (k >= 0 ? "#" + k : ""));
         return k >= 0 ? found[k] : found[found.Length - 1];

@@ -18,6 +18,8 @@ public class Ball : MonoBehaviour
 
     private float baseForce = 20;
 
+    private bool isClear = false;
+
     void Awake()
     {
         GetComponent<Rigidbody>().useGravity = false;
@@ -115,6 +117,9 @@ public class Ball : MonoBehaviour
 
     private void Clear(bool isGoal)
     {
+        if (isClear)
+            return;
+        isClear = true;
         ClearDelegates();
         Singleton<GameManager>.Instance.OneBallDisapper(isGoal);
         Destroy(gameObject);

@@ -17,6 +17,8 @@ public class Bomb : MonoBehaviour
 
     private float baseForce = 20;
 
+    private bool isClear = false;
+
     void Awake()
     {
         GetComponent<Rigidbody>().useGravity = false;
@@ -73,6 +75,9 @@ public class Bomb : MonoBehaviour
 
     private void Clear()
     {
+        if (isClear)
+            return;
+        isClear = true;
         ClearDelegates();
         GameController.Instance.OneBombDisapper(new Vector2(transform.localPosition.x, transform.localPosition.y), bombSize);
         Singleton<MusicMgr>.Instance.PlayEffect("Bomb");

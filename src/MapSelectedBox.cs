@@ -47,6 +47,7 @@ public class MapSelectedBox : MonoBehaviour
 
             if(!isOpened && star == 15)
             {
+                CancelInvoke("ChangeItemBoxPic");
                 InvokeRepeating("ChangeItemBoxPic", 0, 0.04f);
             }
             else

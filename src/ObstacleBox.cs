@@ -112,7 +112,7 @@ public class ObstacleBox : MonoBehaviour
 
     public void OnTouchEnter()
     {
-        if (isTouch && Singleton<GameManager>.Instance.IsUsingEraserItem())
+        if (isTouch && Singleton<GameManager>.Instance.IsUsingEraserItem() && Singleton<PersonInfoManager>.Instance.gameInfo.eraserItemCnt > 0)
         {
             //开始计时
             StartCountDown();

@@ -11,6 +11,8 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
+        static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+        public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
 
         internal static void Advance()
         {

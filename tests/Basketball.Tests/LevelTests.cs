@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Xunit;
 
 public class LevelTests
@@ -31,9 +32,14 @@ public class LevelTests
     public void TheItemBoxAdGivesItemsThenEntersTheLevel()
     {
         string user = server.Known();
-        string output = Play.Run(server, user, Play.Start + Play.ToLevelSelect + "click UnPlayBtn\nclick GetBtn\nwait 0.2\ndump HintBoxPanel\nclick SureBtn\nwait 0.2\ndump GameScene\n");
+        string output = Play.Run(server, user, Play.Start + Play.ToLevelSelect + "click UnPlayBtn\nclick GetBtn\nwait 0.2\ndump HintBoxPanel\nclick SureBtn\nwait 0.2\ndump GameScene\n" +
+            "wait 1\nsend GameScene StopOnlyCountDown\nwait 0.5\nsend GameScene RestartOnlyCountDown\nwait 1.3\nsend GameScene StopOnlyCountDown\ndump timerNumbers[0]\n" +
+            "send GameScene RestartOnlyCountDown\nwait 1\nsend GameScene StopCountDown\ndump timerNumbers[0]\nsend GameScene OnPlayAgain\nwait 0.5\ndump timerNumbers[0]\n");
 
         Assert.Equal(new[] { "恭喜获得:橡皮檫X1,炸弹X1,暂停道具X1" }, Play.Hints(output));
+        // the clock adds up the time between its stops, and starts again from 0 on a new try
+        var clock = System.Text.RegularExpressions.Regex.Matches(output, "> dump timerNumbers\\[0\\]\ntimerNumbers\\[0\\] \\[numberSprs\\[(\\d)\\]\\]").Select(m => m.Groups[1].Value);
+        Assert.Equal(new[] { "2", "3", "0" }, clock);
         Assert.DoesNotContain("GetItemBox(Clone)", Play.After(output, "dump HintBoxPanel"));
         Assert.Contains("eraserCntNumbers[0] [number1Sprs[1]]", Play.After(output, "dump GameScene"));
         Assert.Equal("1", server.Field(user, "timer"));

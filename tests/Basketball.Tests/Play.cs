@@ -56,7 +56,7 @@ public sealed class Server
 public static class Play
 {
     /// <summary>Starts the host as a player, types the commands, waits a second, and returns what it printed.</summary>
-    public static string Run(Server server, string user, string commands, string dataDir = null)
+    public static string Run(Server server, string user, string commands, string dataDir = null, string address = null)
     {
         dataDir ??= Path.Combine(Path.GetTempPath(), "basketball-" + user);
         var info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"")
@@ -66,7 +66,7 @@ public static class Play
             RedirectStandardError = true,
             WorkingDirectory = AppContext.BaseDirectory,
         };
-        info.Environment["WWW_HOST_MAP"] = "api.game-backend.example=" + server.Address;
+        info.Environment["WWW_HOST_MAP"] = "api.game-backend.example=" + (address ?? server.Address);
         info.Environment["WX_USER_ID"] = user;
         info.Environment["UNITY_DATA_PATH"] = dataDir;
         using Process host = Process.Start(info);

@@ -131,6 +131,7 @@ public class GameScene : SingletonMonoBehaviour<GameScene>
     {
 
         Singleton<GameManager>.Instance.usedTime = 0;
+        useTime = 0;
         lastTime = Time.time;
     }
 
@@ -140,8 +141,8 @@ public class GameScene : SingletonMonoBehaviour<GameScene>
         if (canOnlyCountDown)
         {
             canOnlyCountDown = false;
-            Singleton<GameManager>.Instance.usedTime = Mathf.Floor(Time.time - lastTime);
-            useTime = Time.time - lastTime;
+            Singleton<GameManager>.Instance.usedTime = Mathf.Floor(Time.time - lastTime + useTime);
+            useTime += Time.time - lastTime;
         }
     }
     public void RestartOnlyCountDown()
@@ -156,8 +157,8 @@ public class GameScene : SingletonMonoBehaviour<GameScene>
     public void StopCountDown()
     {
         isCountDown = false;
-        Singleton<GameManager>.Instance.usedTime = Mathf.Floor(Time.time - lastTime);
-        useTime = Time.time - lastTime;
+        Singleton<GameManager>.Instance.usedTime = Mathf.Floor(Time.time - lastTime + useTime);
+        useTime += Time.time - lastTime;
     }
 
     public void RestartCountDown()

@@ -60,6 +60,7 @@ public class LoadingMap : MonoBehaviour {
         float oldW = item.GetComponent<ObstacleBox>().info.W;
         float oldH = item.GetComponent<ObstacleBox>().info.H;
         bool isHorizontal = item.GetComponent<ObstacleBox>().isHorizontal;
+        ObstacleInfo oldInfo = item.GetComponent<ObstacleBox>().info;
         if (xDiff > oldW)
         {
             xDiff = oldW;
@@ -99,7 +100,7 @@ public class LoadingMap : MonoBehaviour {
             {
                 centerY = oldY;
             }
-            ObstacleInfo info = new ObstacleInfo(centerX, centerY, (int)xDiff, (int)yDiff, type, 0, 0, 0, 0);
+            ObstacleInfo info = new ObstacleInfo(centerX, centerY, (int)xDiff, (int)yDiff, type, oldInfo.movePoint1X, oldInfo.movePoint1Y, oldInfo.movePoint2X, oldInfo.movePoint2Y);
             CreateFallingObstacle(info, isHorizontal);
             float oldLeft = centerX - xDiff / 2;
             float oldRight = centerX + xDiff / 2;
@@ -186,7 +187,7 @@ public class LoadingMap : MonoBehaviour {
                 CreateOneObstacle(tmp3);
                 return;
             }
-            if (bototm - oldBottom >= 0.0001 && xDiff != oldW && yDiff == oldH)
+            if (Tools.IsTwoFloatEqual(oldBottom, bototm) && xDiff != oldW && yDiff == oldH)
             {
                 ObstacleInfo tmp = new ObstacleInfo((right + oldRight) / 2, oldY + yDiff / 2, (int)(right - oldRight), (int)oldH, type, info.movePoint1X, info.movePoint1Y, info.movePoint2X, info.movePoint2Y);
                 item.GetComponent<ObstacleBox>().InitData(tmp, isHorizontal);

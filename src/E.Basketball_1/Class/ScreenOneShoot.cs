@@ -33,7 +33,7 @@ public class ScreenOneShoot : SingletonMonoBehaviour<ScreenOneShoot>
     public void LoadByIO()
     {
 
-        float t = Time.time;
+        float t = Time.realtimeSinceStartup;
         FileStream fileStream = new FileStream(tempFile, FileMode.Open, FileAccess.Read);
         fileStream.Seek(0, SeekOrigin.Begin);
 
@@ -50,7 +50,7 @@ public class ScreenOneShoot : SingletonMonoBehaviour<ScreenOneShoot>
         Sprite tempSprite = Sprite.Create(texture,new Rect(0,0,texture.width,texture.height),new Vector2(0.5f,0.5f));
         image.sprite = tempSprite;    
 
-        t = Time.time - t;
+        t = Time.realtimeSinceStartup - t;
         Debug.Log("IO加载用时:" + t);
     }
 }

@@ -64,6 +64,7 @@ public class LoadingScene : MonoBehaviour
     {
         HideObs();
         isMoving = false;
+        isLogin = true;
         Singleton<GameSDK>.Instance.Login(LoginWXBack);
     }
 
@@ -74,7 +75,7 @@ public class LoadingScene : MonoBehaviour
 
     void Update()
     {
-        if (isMoving)
+        if (isMoving && !isLogin)
         {
             float curXLength = loadingPer * totalMoveLength;
             scrollview.transform.localPosition = new Vector3(scrollview.transform.localPosition.x + curXLength, scrollview.transform.localPosition.y, scrollview.transform.localPosition.z);

@@ -50,5 +50,7 @@ public class RefreshGameScenePic : MonoBehaviour
         timerItemUseing.GetComponent<Image>().sprite = timerItemUseingSprs[FrameWork.Singleton<AchievementManager>.Instance.GetCurGroundIdx()];
         guanQiaLabel.GetComponent<Image>().sprite = guanQiaLabelSprs[FrameWork.Singleton<AchievementManager>.Instance.GetCurGroundIdx()];
         xieGangLabel.GetComponent<Image>().sprite = xieGangLabelSprs[FrameWork.Singleton<AchievementManager>.Instance.GetCurGroundIdx()];
+        exitBtn.GetComponent<Image>().sprite = exitBtnSprs[FrameWork.Singleton<AchievementManager>.Instance.GetCurGroundIdx()];
+        settingBtn.GetComponent<Image>().sprite = settingBtnSprs[FrameWork.Singleton<AchievementManager>.Instance.GetCurGroundIdx()];
     }
 }

@@ -141,6 +141,7 @@ public class SignUpBox : BaseUI
     {
         isDoubleAward = true;
         OnSignUpBtn();
+        isDoubleAward = false;
     }
 
     void DealWithSignUp(int btnIdx)

@@ -77,13 +77,18 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
 			SaveOpenBox();
 		}
     }
+	//缺少的字段保留当前值
+	int ParseOr(JSONNode node, int value)
+	{
+		return node == null ? value : int.Parse(node);
+	}
 	//刷新个人基础信息
 	void RefreshPersonGameInfo(JSONNode info)
     {
 		Debug.Log(info["starArray"]+ " ======info======");
 		if(info["diamond"] == null)
 		{
-			string content = "{\"nickname\":\"" + PersonInfoManager.Instance.info.nickname + "\"}";
+			string content = "{\"nickname\":\"" + PersonInfoManager.Instance.info.nickname.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"}";
 			StartCoroutine(SaveDataToServer(content));
 
 			
@@ -107,27 +112,27 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
 			
 
 		}else{
-			PersonInfoManager.Instance.gameInfo.tiaoZhanQuanCnt = int.Parse(info["tiaoZhanQuanCnt"]);
-			PersonInfoManager.Instance.gameInfo.chouJiangCnt = int.Parse(info["chouJiangCnt"]);
-			PersonInfoManager.Instance.gameInfo.diamond = int.Parse(info["diamond"]);
-			PersonInfoManager.Instance.gameInfo.eraserItemCnt = int.Parse(info["eraser"]);
-			PersonInfoManager.Instance.gameInfo.bombItemCnt = int.Parse(info["bomb"]);
-			PersonInfoManager.Instance.gameInfo.timerItemCnt = int.Parse(info["timer"]);
-			PersonInfoManager.Instance.achievementList.useBallId = int.Parse(info["ballID"]);
-			PersonInfoManager.Instance.achievementList.useStarId = int.Parse(info["starID"]);
-			PersonInfoManager.Instance.achievementList.useGroundId = int.Parse(info["groundID"]);
-			AchievementManager.Instance.usedBombCnt = int.Parse(info["bombCnt"]);
-			AchievementManager.Instance.adTimeCnt = int.Parse(info["adTimeCnt"]);
-			PersonInfoManager.Instance.isNewPlayer = int.Parse(info["isNewPlayer"]);
+			PersonInfoManager.Instance.gameInfo.tiaoZhanQuanCnt = ParseOr(info["tiaoZhanQuanCnt"], PersonInfoManager.Instance.gameInfo.tiaoZhanQuanCnt);
+			PersonInfoManager.Instance.gameInfo.chouJiangCnt = ParseOr(info["chouJiangCnt"], PersonInfoManager.Instance.gameInfo.chouJiangCnt);
+			PersonInfoManager.Instance.gameInfo.diamond = ParseOr(info["diamond"], PersonInfoManager.Instance.gameInfo.diamond);
+			PersonInfoManager.Instance.gameInfo.eraserItemCnt = ParseOr(info["eraser"], PersonInfoManager.Instance.gameInfo.eraserItemCnt);
+			PersonInfoManager.Instance.gameInfo.bombItemCnt = ParseOr(info["bomb"], PersonInfoManager.Instance.gameInfo.bombItemCnt);
+			PersonInfoManager.Instance.gameInfo.timerItemCnt = ParseOr(info["timer"], PersonInfoManager.Instance.gameInfo.timerItemCnt);
+			PersonInfoManager.Instance.achievementList.useBallId = ParseOr(info["ballID"], PersonInfoManager.Instance.achievementList.useBallId);
+			PersonInfoManager.Instance.achievementList.useStarId = ParseOr(info["starID"], PersonInfoManager.Instance.achievementList.useStarId);
+			PersonInfoManager.Instance.achievementList.useGroundId = ParseOr(info["groundID"], PersonInfoManager.Instance.achievementList.useGroundId);
+			AchievementManager.Instance.usedBombCnt = ParseOr(info["bombCnt"], AchievementManager.Instance.usedBombCnt);
+			AchievementManager.Instance.adTimeCnt = ParseOr(info["adTimeCnt"], AchievementManager.Instance.adTimeCnt);
+			PersonInfoManager.Instance.isNewPlayer = ParseOr(info["isNewPlayer"], PersonInfoManager.Instance.isNewPlayer);
 
 			if(info["cMaxScore"] != null)
 			{
 				PersonInfoManager.Instance.challengeMaxScore = int.Parse(info["cMaxScore"]);
 			}
 
-			PersonInfoManager.Instance.signUpInfo.signDay = int.Parse(info["signUpDay"]);
-			PersonInfoManager.Instance.signUpInfo.signUpYear = int.Parse(info["signUpYear"]);
-			PersonInfoManager.Instance.signUpInfo.signDayOfYear = int.Parse(info["signUpDayOfYear"]);
+			PersonInfoManager.Instance.signUpInfo.signDay = ParseOr(info["signUpDay"], PersonInfoManager.Instance.signUpInfo.signDay);
+			PersonInfoManager.Instance.signUpInfo.signUpYear = ParseOr(info["signUpYear"], PersonInfoManager.Instance.signUpInfo.signUpYear);
+			PersonInfoManager.Instance.signUpInfo.signDayOfYear = ParseOr(info["signUpDayOfYear"], PersonInfoManager.Instance.signUpInfo.signDayOfYear);
 
 
 			
@@ -311,7 +316,7 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
         form.AddField("key", PersonInfoManager.Instance.info.userid);
         form.AddField("value", content);
 		Debug.Log(content);
-        WWW getData = new WWW(url, form);//将表单通过post提交
+        using WWW getData = new WWW(url, form);//将表单通过post提交
         yield return getData;
 
         if (getData.error != null)
@@ -343,7 +348,8 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
 			JSONNode res = JSONNode.Parse(getData.text);
 			string code = res["code"];
 			var data = res["data"];
-			callback(data);
+			if (code == "0")
+				callback(data);
 
         }
 
