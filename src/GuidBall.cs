@@ -21,7 +21,7 @@ public class GuidBall : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        Physics.gravity = new Vector3(0, (float)gravity, 0);
+        Physics.gravity = new Vector3(0, gravity, 0);
 
 
 

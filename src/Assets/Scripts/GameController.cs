@@ -312,14 +312,14 @@ public class GameController : MonoBehaviour
         if (Singleton<GameManager>.Instance.IsPlayBall())
         {
             //移动方向归一化
-            var dir = (Vector3) operatorPan.GetComponent<OperatorFollow>().GetLaunchDir();
+            var dir = operatorPan.GetComponent<OperatorFollow>().GetLaunchDir();
 
             SendBall(dir,strengthBar.GetComponent<StrengthBar>().GetCurPercent());
         }
         else if (Singleton<GameManager>.Instance.IsUsingBombItem())
         {
             //移动方向归一化
-            var dir = (Vector3)operatorPan.GetComponent<OperatorFollow>().GetLaunchDir();
+            var dir = operatorPan.GetComponent<OperatorFollow>().GetLaunchDir();
             SendBomb(dir, strengthBar.GetComponent<StrengthBar>().GetCurPercent());
         }
     }

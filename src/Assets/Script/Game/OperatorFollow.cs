@@ -68,10 +68,7 @@ public class OperatorFollow : MonoBehaviour {
 
     public Vector2 GetLaunchDir()
     {
-        Vector3 moveArea = mousePosition - transform.position;
-        float distance1 = Mathf.Pow(Mathf.Pow(mousePosition.x - transform.position.x, 2) + Mathf.Pow(mousePosition.y - transform.position.y, 2), 0.5f);
-
-        float angle1 = GetAngle();
-        return new Vector2(Mathf.Cos(Mathf.Deg2Rad * angle1), Mathf.Sin(Mathf.Deg2Rad * angle1));
+        float launchAngle = GetAngle();
+        return new Vector2(Mathf.Cos(Mathf.Deg2Rad * launchAngle), Mathf.Sin(Mathf.Deg2Rad * launchAngle));
     }
 }

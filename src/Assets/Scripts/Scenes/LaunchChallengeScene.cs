@@ -162,8 +162,8 @@ public class LaunchChallengeScene : SingletonMonoBehaviour<LaunchChallengeScene>
         }
         else if (moveBallPosX >= failLeftX && moveBallPosX <= failRightX && moveBallPosY >= failDownY && moveBallPosY <= failTopY)
         {
-            float num = UnityEngine.Random.Range(0, 3);
-            if (1f == num)
+            int roll = UnityEngine.Random.Range(0, 3);
+            if (roll == 1)
             {
                 resultType = 2;
             }

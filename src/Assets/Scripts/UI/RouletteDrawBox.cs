@@ -185,7 +185,6 @@ public class RouletteDrawBox : BaseUI
 
     void CalculateAngleToItem(int idx)
     {
-    float tAngle = Vector3.Angle(Vector3.up, roulette.transform.up);
     int LAP = 2;
       //随机指针偏移角度 让每次的转盘不会旋转到固定位置
       float randomAngle = Random.Range(12, 32);

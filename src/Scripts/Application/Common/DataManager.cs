@@ -344,7 +344,7 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
                 yield break;
             }
 
-            Debug.Log((getData.text).ToString());
+            Debug.Log(getData.text);
 			JSONNode res = JSONNode.Parse(getData.text);
 			string code = res["code"];
 			var data = res["data"];
@@ -373,7 +373,7 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
                 yield break;
             }
 
-            Debug.Log((getData.text).ToString());
+            Debug.Log(getData.text);
 			JSONNode res = JSONNode.Parse(getData.text);
 			string code = res["code"];
 			var data = res["data"];
