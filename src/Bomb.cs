@@ -93,9 +93,9 @@ public class Bomb : MonoBehaviour
 
     void CreateBombAni()
     {
-        GameObject obj1 = Instantiate(bombBrustPrefab);
-        obj1.transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, obj1.transform.localPosition.z);
-        obj1.transform.SetParent(transform.parent, false);
+        GameObject bombAni = Instantiate(bombBrustPrefab);
+        bombAni.transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, bombAni.transform.localPosition.z);
+        bombAni.transform.SetParent(transform.parent, false);
     }
 
     void Update()

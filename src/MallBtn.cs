@@ -57,9 +57,9 @@ public class MallBtn : MonoBehaviour
     {
 
     }
-    public void RefreshInfo(MallItemInfo itemInfo1, int idx, int goodType)
+    public void RefreshInfo(MallItemInfo info, int idx, int goodType)
     {
-        itemInfo = itemInfo1;
+        itemInfo = info;
 
 
         Tools.ShowNumberWithSprs(Tools.GetNumberListWithInt(itemInfo.itemCnt), itemCntImages, number1Sprs, true);

@@ -25,10 +25,10 @@ public class ObstacleBox : MonoBehaviour
 
     private Vector3 touchPos;
 
-    public void InitData(ObstacleInfo info1, bool isHorizontal)
+    public void InitData(ObstacleInfo obstacleInfo, bool isHorizontal)
     {
-        width = info1.W;
-        height = info1.H;
+        width = obstacleInfo.W;
+        height = obstacleInfo.H;
         this.isHorizontal = isHorizontal;
 
         if (isHorizontal)
@@ -40,7 +40,7 @@ public class ObstacleBox : MonoBehaviour
             GetComponent<Image>().sprite = verticalBlockSpr[Singleton<AchievementManager>.Instance.GetCurGroundIdx()];
         }
 
-        info = info1;
+        info = obstacleInfo;
 
         GetComponent<RectTransform>().sizeDelta = new Vector2(width, height);
 
@@ -159,9 +159,9 @@ public class ObstacleBox : MonoBehaviour
     {
         float curTime = Time.time - lastTime + touchTime;
 
-        float aa = 1 - curTime / earserTime;
+        float alpha = 1 - curTime / earserTime;
 
-        GetComponent<Image>().color = new Color(255, 255, 255, aa);
+        GetComponent<Image>().color = new Color(255, 255, 255, alpha);
 
         if (curTime >= earserTime)
         {

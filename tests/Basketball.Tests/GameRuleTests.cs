@@ -38,7 +38,7 @@ public class GameRuleTests
         Goal(launches, seconds, collisions);
 
         Assert.Equal(score, game.totalScore);
-        Assert.Equal(stars, game.startCnt);
+        Assert.Equal(stars, game.starCnt);
         Assert.Equal(status, game.levelStatus);
         Assert.Equal(stars, PersonInfoManager.Instance.gameInfo.levelStarList[0]);
     }
@@ -50,7 +50,7 @@ public class GameRuleTests
         game.ClearData();
         Goal(3, 30, 9);
 
-        Assert.Equal(1, game.startCnt);
+        Assert.Equal(1, game.starCnt);
         Assert.Equal(3, PersonInfoManager.Instance.gameInfo.levelStarList[0]);
     }
 
@@ -62,7 +62,7 @@ public class GameRuleTests
 
         Assert.True(game.CheckGameLoss());
         Assert.Equal(0, game.levelStatus);
-        Assert.Equal(0, game.startCnt);
+        Assert.Equal(0, game.starCnt);
         Assert.Equal(0, PersonInfoManager.Instance.gameInfo.levelStarList[0]);
     }
 

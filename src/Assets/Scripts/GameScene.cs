@@ -88,13 +88,13 @@ public class GameScene : SingletonMonoBehaviour<GameScene>
         hintBoxObj.transform.SetParent(hintBoxPanel.transform, false);
         hintBoxObj.GetComponent<HintBox>().InitInfo(content);
     }
-   public void ShowHintBoxWithP(string content, int hintType, int p)
+   public void ShowHintBoxWithP(string content, int hintType, int startPageIdx)
     {
         GameObject hintBoxObj = Instantiate(hintBoxPrefab);
         hintBoxObj.transform.SetParent(hintBoxPanel.transform, false);
         hintBoxObj.GetComponent<HintBox>().InitInfo(content);
         if(hintType == 1){
-            hintBoxObj.GetComponent<HintBox>().AddCallbackAction(OnMallBtn,p);
+            hintBoxObj.GetComponent<HintBox>().AddCallbackAction(OnMallBtn,startPageIdx);
         }
     }
 

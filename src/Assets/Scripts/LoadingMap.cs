@@ -102,117 +102,117 @@ public class LoadingMap : MonoBehaviour {
             }
             ObstacleInfo info = new ObstacleInfo(centerX, centerY, (int)xDiff, (int)yDiff, type, oldInfo.movePoint1X, oldInfo.movePoint1Y, oldInfo.movePoint2X, oldInfo.movePoint2Y);
             CreateFallingObstacle(info, isHorizontal);
-            float oldLeft = centerX - xDiff / 2;
-            float oldRight = centerX + xDiff / 2;
-            float oldTop = centerY + yDiff / 2;
-            float oldBottom = centerY - yDiff / 2;
+            float cutLeft = centerX - xDiff / 2;
+            float cutRight = centerX + xDiff / 2;
+            float cutTop = centerY + yDiff / 2;
+            float cutBottom = centerY - yDiff / 2;
             float left = oldX - oldW / 2;
             float right = oldX + oldW / 2;
             float top = oldY + oldH/ 2;
-            float bototm = oldY - oldH / 2;
-            Debug.Log(Tools.IsTwoFloatEqual(oldTop, top)+"==================tmp");
-            if (Tools.IsTwoFloatEqual(oldLeft, left) && yDiff == oldH && xDiff != oldW)//爆炸中心 左侧
+            float bottom = oldY - oldH / 2;
+            Debug.Log(Tools.IsTwoFloatEqual(cutTop, top)+"==================tmp");
+            if (Tools.IsTwoFloatEqual(cutLeft, left) && yDiff == oldH && xDiff != oldW)//爆炸中心 左侧
             {
                 ObstacleInfo tmp = new ObstacleInfo(oldX + xDiff / 2, oldY, (int)oldW - (int)xDiff, (int)oldH, type, info.movePoint1X, info.movePoint1Y, info.movePoint2X, info.movePoint2Y);
                 item.GetComponent<ObstacleBox>().InitData(tmp, isHorizontal);
                 item.transform.localPosition = new Vector3(oldX + xDiff / 2, oldY, 0);
                 return;
             }
-            if (Tools.IsTwoFloatEqual(oldRight, right) && yDiff == oldH && xDiff != oldW)
+            if (Tools.IsTwoFloatEqual(cutRight, right) && yDiff == oldH && xDiff != oldW)
             {
                 ObstacleInfo tmp = new ObstacleInfo(oldX - xDiff / 2, oldY, (int)oldW - (int)xDiff, (int)oldH, type, info.movePoint1X, info.movePoint1Y, info.movePoint2X, info.movePoint2Y);
                 item.GetComponent<ObstacleBox>().InitData(tmp, isHorizontal);
                 item.transform.localPosition = new Vector3(oldX - xDiff / 2, oldY, 0);
                 return;
             }
-            if (Tools.IsTwoFloatEqual(oldTop, top) && xDiff == oldW && yDiff != oldH)
+            if (Tools.IsTwoFloatEqual(cutTop, top) && xDiff == oldW && yDiff != oldH)
             {
                 ObstacleInfo tmp = new ObstacleInfo(oldX, oldY -yDiff/2, (int)oldW, (int)oldH-(int)yDiff, type, info.movePoint1X, info.movePoint1Y, info.movePoint2X, info.movePoint2Y);
                 item.GetComponent<ObstacleBox>().InitData(tmp, isHorizontal);
                 item.transform.localPosition = new Vector3(oldX, oldY - yDiff / 2, 0);
                 return;
             }
-            if (Tools.IsTwoFloatEqual(oldBottom, bototm) && xDiff == oldW && yDiff != oldH)
+            if (Tools.IsTwoFloatEqual(cutBottom, bottom) && xDiff == oldW && yDiff != oldH)
             {
                 ObstacleInfo tmp = new ObstacleInfo(oldX, oldY + yDiff / 2, (int)oldW, (int)oldH - (int)yDiff, type, info.movePoint1X, info.movePoint1Y, info.movePoint2X, info.movePoint2Y);
                 item.GetComponent<ObstacleBox>().InitData(tmp, isHorizontal);
                 item.transform.localPosition = new Vector3(oldX, oldY + yDiff / 2, 0);
                 return;
             }
-            if (Tools.IsTwoFloatEqual(oldTop, top) && xDiff != oldW && yDiff != oldH)
+            if (Tools.IsTwoFloatEqual(cutTop, top) && xDiff != oldW && yDiff != oldH)
             {
-                ObstacleInfo tmp = new ObstacleInfo((right+oldRight)/2,oldY + yDiff/2, (int)(right - oldRight), (int)oldH, type, info.movePoint1X, info.movePoint1Y, info.movePoint2X, info.movePoint2Y);
+                ObstacleInfo tmp = new ObstacleInfo((right+cutRight)/2,oldY + yDiff/2, (int)(right - cutRight), (int)oldH, type, info.movePoint1X, info.movePoint1Y, info.movePoint2X, info.movePoint2Y);
                 item.GetComponent<ObstacleBox>().InitData(tmp, isHorizontal);
-                item.transform.localPosition = new Vector3(oldX + (xDiff+oldLeft-left)/2, oldY, 0);
+                item.transform.localPosition = new Vector3(oldX + (xDiff+cutLeft-left)/2, oldY, 0);
                 ObstacleInfo tmp2 = new ObstacleInfo(tmp.X-tmp.W/2-info.W/2, oldY - info.H/2,info.W,(int)oldH- info.H ,type,info.movePoint1X,info.movePoint1Y,info.movePoint2X,info.movePoint2Y);
                 CreateOneObstacle(tmp2);
-                int tmpWH = (int)(oldLeft-left);
+                int tmpWH = (int)(cutLeft-left);
                 ObstacleInfo tmp3 = new ObstacleInfo(tmp.X - tmp2.W - tmp.W/2- tmpWH/2, oldY, tmpWH, (int)oldH, type, info.movePoint1X, info.movePoint1Y, info.movePoint2X, info.movePoint2Y);
                 CreateOneObstacle(tmp3);
                 return;
             }
-            if (Tools.IsTwoFloatEqual(oldBottom, bototm) && xDiff != oldW && yDiff != oldH)
+            if (Tools.IsTwoFloatEqual(cutBottom, bottom) && xDiff != oldW && yDiff != oldH)
             {
-                ObstacleInfo tmp = new ObstacleInfo((right + oldRight) / 2, oldY + yDiff / 2, (int)(right - oldRight), (int)oldH, type, info.movePoint1X, info.movePoint1Y, info.movePoint2X, info.movePoint2Y);
+                ObstacleInfo tmp = new ObstacleInfo((right + cutRight) / 2, oldY + yDiff / 2, (int)(right - cutRight), (int)oldH, type, info.movePoint1X, info.movePoint1Y, info.movePoint2X, info.movePoint2Y);
                 item.GetComponent<ObstacleBox>().InitData(tmp, isHorizontal);
-                item.transform.localPosition = new Vector3(oldX + (xDiff + oldLeft - left) / 2, oldY, 0);
+                item.transform.localPosition = new Vector3(oldX + (xDiff + cutLeft - left) / 2, oldY, 0);
                 ObstacleInfo tmp2 = new ObstacleInfo(tmp.X - tmp.W / 2 - info.W / 2, oldY + info.H / 2, info.W, (int)oldH - info.H, type, info.movePoint1X, info.movePoint1Y, info.movePoint2X, info.movePoint2Y);
                 CreateOneObstacle(tmp2);
-                int tmpWH = (int)(oldLeft - left);
+                int tmpWH = (int)(cutLeft - left);
                 ObstacleInfo tmp3 = new ObstacleInfo(tmp.X - tmp2.W - tmp.W / 2 - tmpWH / 2, oldY, tmpWH, (int)oldH, type, info.movePoint1X, info.movePoint1Y, info.movePoint2X, info.movePoint2Y);
                 CreateOneObstacle(tmp3);
                 return;
             }
-            if (Tools.IsTwoFloatEqual(oldLeft, left) && xDiff != oldW && yDiff != oldH)//爆炸中心 左侧
+            if (Tools.IsTwoFloatEqual(cutLeft, left) && xDiff != oldW && yDiff != oldH)//爆炸中心 左侧
             {
-                ObstacleInfo tmp = new ObstacleInfo(oldX, top - (top - oldTop) / 2, (int)oldW, (int)(top - oldTop), type, info.movePoint1X, info.movePoint1Y, info.movePoint2X, info.movePoint2Y);
+                ObstacleInfo tmp = new ObstacleInfo(oldX, top - (top - cutTop) / 2, (int)oldW, (int)(top - cutTop), type, info.movePoint1X, info.movePoint1Y, info.movePoint2X, info.movePoint2Y);
                 item.GetComponent<ObstacleBox>().InitData(tmp, isHorizontal);
-                item.transform.localPosition = new Vector3(oldX, top - (top - oldTop) / 2, 0);
+                item.transform.localPosition = new Vector3(oldX, top - (top - cutTop) / 2, 0);
                 ObstacleInfo tmp2 = new ObstacleInfo(oldX + info.W / 2, tmp.Y - (tmp.H + info.H) / 2, (int)oldW - info.W, info.H, type, info.movePoint1X, info.movePoint1Y, info.movePoint2X, info.movePoint2Y);
                 CreateOneObstacle(tmp2);
-                int tmpWH = (int)(oldBottom - bototm);
+                int tmpWH = (int)(cutBottom - bottom);
                 ObstacleInfo tmp3 = new ObstacleInfo(oldX,tmp2.Y-(tmp2.H+tmpWH)/2,(int)oldW,tmpWH,type, info.movePoint1X, info.movePoint1Y, info.movePoint2X, info.movePoint2Y);
                 CreateOneObstacle(tmp3);
                 return;
             }
-            if (Tools.IsTwoFloatEqual(oldRight, right) && xDiff != oldW && yDiff != oldH)
+            if (Tools.IsTwoFloatEqual(cutRight, right) && xDiff != oldW && yDiff != oldH)
             {
-                ObstacleInfo tmp = new ObstacleInfo(oldX, top - (top - oldTop) / 2, (int)oldW, (int)(top - oldTop), type, info.movePoint1X, info.movePoint1Y, info.movePoint2X, info.movePoint2Y);
+                ObstacleInfo tmp = new ObstacleInfo(oldX, top - (top - cutTop) / 2, (int)oldW, (int)(top - cutTop), type, info.movePoint1X, info.movePoint1Y, info.movePoint2X, info.movePoint2Y);
                 item.GetComponent<ObstacleBox>().InitData(tmp, isHorizontal);
-                item.transform.localPosition = new Vector3(oldX, top - (top - oldTop) / 2, 0);
+                item.transform.localPosition = new Vector3(oldX, top - (top - cutTop) / 2, 0);
                 ObstacleInfo tmp2 = new ObstacleInfo(oldX - info.W / 2, tmp.Y - (tmp.H + info.H) / 2, (int)oldW - info.W, info.H, type, info.movePoint1X, info.movePoint1Y, info.movePoint2X, info.movePoint2Y);
                 CreateOneObstacle(tmp2);
-                int tmpWH = (int)(oldBottom - bototm);
+                int tmpWH = (int)(cutBottom - bottom);
                 ObstacleInfo tmp3 = new ObstacleInfo(oldX, tmp2.Y - (tmp2.H + tmpWH) / 2, (int)oldW, tmpWH, type, info.movePoint1X, info.movePoint1Y, info.movePoint2X, info.movePoint2Y);
                 CreateOneObstacle(tmp3);
                 return;
             }
-            if (Tools.IsTwoFloatEqual(oldBottom, bototm) && xDiff != oldW && yDiff == oldH)
+            if (Tools.IsTwoFloatEqual(cutBottom, bottom) && xDiff != oldW && yDiff == oldH)
             {
-                ObstacleInfo tmp = new ObstacleInfo((right + oldRight) / 2, oldY + yDiff / 2, (int)(right - oldRight), (int)oldH, type, info.movePoint1X, info.movePoint1Y, info.movePoint2X, info.movePoint2Y);
+                ObstacleInfo tmp = new ObstacleInfo((right + cutRight) / 2, oldY + yDiff / 2, (int)(right - cutRight), (int)oldH, type, info.movePoint1X, info.movePoint1Y, info.movePoint2X, info.movePoint2Y);
                 item.GetComponent<ObstacleBox>().InitData(tmp, isHorizontal);
-                item.transform.localPosition = new Vector3(oldX + (xDiff + oldLeft - left) / 2, oldY, 0);
-                int tmpWH = (int)(oldLeft - left);
+                item.transform.localPosition = new Vector3(oldX + (xDiff + cutLeft - left) / 2, oldY, 0);
+                int tmpWH = (int)(cutLeft - left);
                 ObstacleInfo tmp2 = new ObstacleInfo(tmp.X-xDiff - tmp.W / 2 - tmpWH / 2, oldY, tmpWH, (int)oldH, type, info.movePoint1X, info.movePoint1Y, info.movePoint2X, info.movePoint2Y);
                 CreateOneObstacle(tmp2);
                 return;
             }
-            if (oldTop - top >= 0.0001 && xDiff != oldW && yDiff == oldH)
+            if (cutTop - top >= 0.0001 && xDiff != oldW && yDiff == oldH)
             {
-                ObstacleInfo tmp = new ObstacleInfo((right + oldRight) / 2, oldY + yDiff / 2, (int)(right - oldRight), (int)oldH, type, info.movePoint1X, info.movePoint1Y, info.movePoint2X, info.movePoint2Y);
+                ObstacleInfo tmp = new ObstacleInfo((right + cutRight) / 2, oldY + yDiff / 2, (int)(right - cutRight), (int)oldH, type, info.movePoint1X, info.movePoint1Y, info.movePoint2X, info.movePoint2Y);
                 item.GetComponent<ObstacleBox>().InitData(tmp, isHorizontal);
-                item.transform.localPosition = new Vector3(oldX + (xDiff + oldLeft - left) / 2, oldY, 0);
-                int tmpWH = (int)(oldLeft - left);
+                item.transform.localPosition = new Vector3(oldX + (xDiff + cutLeft - left) / 2, oldY, 0);
+                int tmpWH = (int)(cutLeft - left);
                 ObstacleInfo tmp2 = new ObstacleInfo(tmp.X - xDiff - tmp.W / 2 - tmpWH / 2, oldY, tmpWH, (int)oldH, type, info.movePoint1X, info.movePoint1Y, info.movePoint2X, info.movePoint2Y);
                 CreateOneObstacle(tmp2);
                 return;
             }
             if(xDiff == oldW && yDiff != oldH)
             {
-                ObstacleInfo tmp = new ObstacleInfo(oldX, top - (top - oldTop) / 2, (int)oldW, (int)(top - oldTop), type, info.movePoint1X, info.movePoint1Y, info.movePoint2X, info.movePoint2Y);
+                ObstacleInfo tmp = new ObstacleInfo(oldX, top - (top - cutTop) / 2, (int)oldW, (int)(top - cutTop), type, info.movePoint1X, info.movePoint1Y, info.movePoint2X, info.movePoint2Y);
                 item.GetComponent<ObstacleBox>().InitData(tmp, isHorizontal);
-                item.transform.localPosition = new Vector3(oldX, top - (top - oldTop) / 2, 0);
-                int tmpWH = (int)(oldBottom - bototm);
+                item.transform.localPosition = new Vector3(oldX, top - (top - cutTop) / 2, 0);
+                int tmpWH = (int)(cutBottom - bottom);
                 ObstacleInfo tmp2 = new ObstacleInfo(oldX, tmp.Y - yDiff - (tmp.H + tmpWH) / 2, (int)oldW, tmpWH, type, info.movePoint1X, info.movePoint1Y, info.movePoint2X, info.movePoint2Y);
                 CreateOneObstacle(tmp2);
                 return;

@@ -86,7 +86,7 @@ public class GameSettlementBox : BaseUI
         Tools.ShowNumberWithSprs(Tools.GetNumberListWithInt((int)Singleton<GameManager>.Instance.usedTime), useTimeImages, numberSprs, true);
         for (int i = 0; i < starImages.Length; i++)
         {
-            starImages[i].SetActive(Singleton<GameManager>.Instance.startCnt > i);
+            starImages[i].SetActive(Singleton<GameManager>.Instance.starCnt > i);
         }
     }
 

@@ -48,11 +48,11 @@ public class LevelStatusBox : BaseUI
         winNode.SetActive(Singleton<GameManager>.Instance.levelStatus != 0);
         perfectPassImage.SetActive(Singleton<GameManager>.Instance.levelStatus == 2);
         passImage.SetActive(Singleton<GameManager>.Instance.levelStatus != 2);
-        for (int i = 0; i < Singleton<GameManager>.Instance.startCnt; i++)
+        for (int i = 0; i < Singleton<GameManager>.Instance.starCnt; i++)
         {
             starImageList[i].SetActive(true);
         }
-        for (int i = Singleton<GameManager>.Instance.startCnt; i < 3; i++)
+        for (int i = Singleton<GameManager>.Instance.starCnt; i < 3; i++)
         {
             starImageList[i].SetActive(false);
         }

@@ -43,11 +43,11 @@ public class MapSelectedBtn : MonoBehaviour
         unPlayBtn.SetActive(true);
     }
 
-    public void InitInfo(Level level1, int idx1, int starCnt1)
+    public void InitInfo(Level level, int idx, int starCnt)
     {
-        level = level1;
-        idx = idx1;
-        starCnt = starCnt1;
+        this.level = level;
+        this.idx = idx;
+        this.starCnt = starCnt;
 
         if (starCnt == -1)
         {

@@ -74,11 +74,11 @@ public class RouletteDrawBox : BaseUI
         Singleton<ADManager>.Instance.Play1AD();
     }
 
-    void ChangeVelocity( float tmpV)
+    void ChangeVelocity( float rotation)
     {
          if (status > 0)
         {
-            totalAngle -= tmpV;
+            totalAngle -= rotation;
         }
 
         if (status == 1)

@@ -60,12 +60,12 @@ public class SignUpBox : BaseUI
         int signDayOfYear = Singleton<PersonInfoManager>.Instance.signUpInfo.signDayOfYear;
         int curYear = DateTime.Now.Year;
         int curDayOfYear = DateTime.Now.DayOfYear;
-        bool canSignUp = signUpYear == curYear && signDayOfYear == curDayOfYear;
+        bool isTodaySignUp = signUpYear == curYear && signDayOfYear == curDayOfYear;
         for (int i = 0; i < Singleton<PersonInfoManager>.Instance.signUpInfo.signDay; i++)
         {
             ChangeDayBtnhStatus(i, 1);
         }
-        if (!canSignUp)
+        if (!isTodaySignUp)
         {
             ChangeDayBtnhStatus(Singleton<PersonInfoManager>.Instance.signUpInfo.signDay, 3);
         }
@@ -150,10 +150,10 @@ public class SignUpBox : BaseUI
         int signDayOfYear = Singleton<PersonInfoManager>.Instance.signUpInfo.signDayOfYear;
         int curYear = DateTime.Now.Year;
         int curDayOfYear = DateTime.Now.DayOfYear;
-        bool canSignUp = signUpYear == curYear && signDayOfYear == curDayOfYear;
+        bool isTodaySignUp = signUpYear == curYear && signDayOfYear == curDayOfYear;
         if (btnIdx == Singleton<PersonInfoManager>.Instance.signUpInfo.signDay)
         {
-            if (!canSignUp)
+            if (!isTodaySignUp)
             {
                 if(!isDoubleAward){
                      int diamond = awardDiamond[btnIdx];

@@ -66,11 +66,11 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
     {
 		if(info["openMapBox"] != null)
 		{
-			var starStr = JSONNode.Parse(info["openMapBox"]);
+			var boxStr = JSONNode.Parse(info["openMapBox"]);
 			List<int> boxList = new List<int>(100);
-			for(int i = 0;i < starStr.Count; i++)
+			for(int i = 0;i < boxStr.Count; i++)
 			{
-				boxList.Add(int.Parse(starStr[i]));
+				boxList.Add(int.Parse(boxStr[i]));
 			}
 			PersonInfoManager.Instance.boxArray = boxList; 
 		}else{

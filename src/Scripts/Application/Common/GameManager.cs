@@ -38,7 +38,7 @@ public class GameManager : FrameWork.Singleton<GameManager>
 
     public bool isGoal = false;
 
-    public int startCnt = 0;
+    public int starCnt = 0;
 
     public delegate void ChangeUsedItem();
 
@@ -78,7 +78,7 @@ public class GameManager : FrameWork.Singleton<GameManager>
         CalculateScore();
         if (isGoal)
         {
-            if (startCnt == 3)
+            if (starCnt == 3)
             {
                 levelStatus = 2;
             }
@@ -102,9 +102,9 @@ public class GameManager : FrameWork.Singleton<GameManager>
         }
     }
 
-    public void OneBallDisapper(bool isGoal1)
+    public void OneBallDisapper(bool isBallGoal)
     {
-        if (isGoal1)
+        if (isBallGoal)
         {
 
             isGameOver = true;
@@ -229,26 +229,26 @@ public class GameManager : FrameWork.Singleton<GameManager>
 
         if (isGoal)
         {
-            startCnt = 0;
+            starCnt = 0;
             if (totalScore < 180)
             {
-                startCnt = 1;
+                starCnt = 1;
             }
             else if (totalScore < 270)
             {
-                startCnt = 2;
+                starCnt = 2;
             }
             else if (totalScore <= 300)
             {
-                startCnt = 3;
+                starCnt = 3;
             }
         }
         else
         {
-            startCnt = 0;
+            starCnt = 0;
 
         }
-        PersonInfoManager.Instance.ChangeLevelStar(PlazaManager.Instance.curMapIdx, startCnt);
+        PersonInfoManager.Instance.ChangeLevelStar(PlazaManager.Instance.curMapIdx, starCnt);
 
     }
 
@@ -268,16 +268,16 @@ public class GameManager : FrameWork.Singleton<GameManager>
 
     }
 
-    public bool CheckGameOver(bool isGoal1)//游戏结束
+    public bool CheckGameOver(bool isBallGoal)//游戏结束
     {
 
-        bool isOver = failCnt >= 2 || isGoal1;
+        bool isOver = failCnt >= 2 || isBallGoal;
         if (isOver)
         {
             CalculateScore();
             if (isGoal)
             {
-                if (startCnt == 3)
+                if (starCnt == 3)
                 {
                     levelStatus = 2;
 
@@ -329,7 +329,7 @@ public class GameManager : FrameWork.Singleton<GameManager>
         failCnt = 0;
         isGoal = false;
         usingItemType = 0;
-        startCnt = 0;
+        starCnt = 0;
         totalScore = 0;
         isGameOver = false;
     }

@@ -66,11 +66,11 @@ public class AchievementBox : FrameWork.BaseUI
         float curPosY = scrollviewContent.transform.localPosition.y;
         List<AchievementItem> showAchievementInfoList = new List<AchievementItem>(50);
 
-        foreach (AchievementItem _ts in FrameWork.Singleton<AchievementManager>.Instance.achievementItemList)
+        foreach (AchievementItem item in FrameWork.Singleton<AchievementManager>.Instance.achievementItemList)
         {
-            if (_ts.achievementType == curBtnIdx)
+            if (item.achievementType == curBtnIdx)
             {
-                showAchievementInfoList.Add(_ts);
+                showAchievementInfoList.Add(item);
             }
         }
 
