@@ -1,4 +1,4 @@
-//广场加载的场景序号，0加载 1广场 2关卡游戏
+//广场加载的场景序号，0加载 1广场 2关卡游戏 3选关 4每日挑战 5新手引导
 public enum EbasketballSceneType
 {
     Level = 3,

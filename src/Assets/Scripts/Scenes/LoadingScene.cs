@@ -94,7 +94,7 @@ public class LoadingScene : MonoBehaviour
     {
         if (Singleton<PersonInfoManager>.Instance.IsNewPlayer())
         {
-            SceneManager.LoadScene(5);
+            SceneManager.LoadScene((int)EbasketballSceneType.Help);
         }
         else
         {

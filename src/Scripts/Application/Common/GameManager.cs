@@ -169,7 +169,7 @@ public class GameManager : FrameWork.Singleton<GameManager>
     {
         ClearData();
         enterExitRoom();
-        SceneManager.LoadScene(3);
+        SceneManager.LoadScene((int)EbasketballSceneType.Level);
 
     }
 
