@@ -6,14 +6,6 @@ using FrameWork;
 
 public class AchievementBox : FrameWork.BaseUI
 {
-    private static GameController _instance;
-    public static GameController Instance
-    {
-        get
-        {
-            return _instance;
-        }
-    }
     [SerializeField]
     private Image bg;
     [SerializeField]
