@@ -125,10 +125,7 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
 			AchievementManager.Instance.adTimeCnt = ParseOr(info["adTimeCnt"], AchievementManager.Instance.adTimeCnt);
 			PersonInfoManager.Instance.isNewPlayer = ParseOr(info["isNewPlayer"], PersonInfoManager.Instance.isNewPlayer);
 
-			if(info["cMaxScore"] != null)
-			{
-				PersonInfoManager.Instance.challengeMaxScore = int.Parse(info["cMaxScore"]);
-			}
+			PersonInfoManager.Instance.challengeMaxScore = ParseOr(info["cMaxScore"], PersonInfoManager.Instance.challengeMaxScore);
 
 			PersonInfoManager.Instance.signUpInfo.signDay = ParseOr(info["signUpDay"], PersonInfoManager.Instance.signUpInfo.signDay);
 			PersonInfoManager.Instance.signUpInfo.signUpYear = ParseOr(info["signUpYear"], PersonInfoManager.Instance.signUpInfo.signUpYear);
